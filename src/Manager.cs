@@ -189,6 +189,7 @@ public class Manager : Singleton<Manager>
 		IsBooster = true;
 		BoostParticle1.SetActive(true);
 		BoostParticle2.SetActive(true);
+		StopCoroutine("DecreseImageFill");
 		StartCoroutine("DecreseImageFill");
 		cameraFollow.currentState = CameraFollow.CameraStates.startSendFar;
 		// Sets the obstacle speed to fastSpeedBooster. Update compares obstacleSpeed against

@@ -98,7 +98,9 @@ public class GameTests
 		m.BoosterClick();
 		Assert.True(m.IsBooster && m.BoostParticle1.activeSelf && m.BoostParticle2.activeSelf);
 		Assert.Equal(m.fastSpeedBooster, m.obstacleSpeed);
-		Run(150);
+		Run(60);
+		m.BoosterClick();
+		Run(90);
 		Assert.NotEqual(rest, CameraAt);
 		Assert.True(m.IsBooster);
 		Assert.True(m.BoostFillImage.fillAmount < 0.3f);
