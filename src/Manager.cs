@@ -427,7 +427,6 @@ public class Manager : Singleton<Manager>
 	public void PlayClick()
 	{
 		SA.Common.Pattern.Singleton<AndroidGoogleAnalytics>.Instance.SendView("Play Button Hit");
-		int carnumber = PlayerPrefs.GetInt("currentCar");
 		// The state and menu only change when starting from the main menu outside the shop. The
 		// canvas switching below always runs.
 		if( Instance.currentGameState == Manager.GameStates.MainMenu && !Instance.inShop)
