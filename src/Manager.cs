@@ -231,7 +231,7 @@ public class Manager : Singleton<Manager>
 		currentCar = PlayerPrefs.GetInt("currentCar",0);
 		highScore = PlayerPrefs.GetInt("highScore");
 		//show cars
-		GameObject player = (GameObject)Instantiate(allCarPrefabs[PlayerPrefs.GetInt("currentCar")]);
+		GameObject player = Instantiate(allCarPrefabs[PlayerPrefs.GetInt("currentCar")]);
 		// Other methods find the player by this exact name, so it must not change.
 		player.name = "Car";
         //set mennu and grme play
@@ -366,7 +366,7 @@ public class Manager : Singleton<Manager>
 		{
 			Destroy(child.gameObject);
 		}
-		GameObject player = (GameObject)Instantiate(allCarPrefabs[PlayerPrefs.GetInt("currentCar")]);
+		GameObject player = Instantiate(allCarPrefabs[PlayerPrefs.GetInt("currentCar")]);
 		player.name = "Car";
 		
 		// GameObject.Find only returns active objects. The flames must be looked up while still

@@ -15,12 +15,12 @@ namespace UnityEngine
 		public string name;
 		internal bool destroyed;
 
-		public static Object Instantiate(Object original)
+		public static T Instantiate<T>(T original) where T : Object
 		{
-			GameObject copy = ((GameObject)original).Clone(null);
+			GameObject copy = ((GameObject)(Object)original).Clone(null);
 			copy.name += "(Clone)";
 			Engine.Wake(copy);
-			return copy;
+			return (T)(Object)copy;
 		}
 
 		// Takes effect at the end of the frame, as in the engine.
