@@ -576,10 +576,10 @@ public class Manager : Singleton<Manager>
 			Destroy(child.gameObject);
 		}
 		PlayerControl.instance.RestartGameOver();
-			GameObject coin = GameObject.Find("RedLine");
-			if (coin) 
+			GameObject redLine = GameObject.Find("RedLine");
+			if (redLine) 
 			{
-				coin.SetActive(false);
+				redLine.SetActive(false);
 			}
 	}
 	
