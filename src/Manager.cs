@@ -234,7 +234,7 @@ public class Manager : Singleton<Manager>
 		GameObject player = Instantiate(allCarPrefabs[PlayerPrefs.GetInt("currentCar")]);
 		// Other methods find the player by this exact name, so it must not change.
 		player.name = "Car";
-        //set mennu and grme play
+        //set menu and game play
 		MainMenuCanvas.SetActive(true);
 		gameOverCanvas.gameObject.SetActive(false);
 		GamePlayCanvas.gameObject.SetActive(false);
