@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine, which can't run here: only the part of its API that the game's
-// scripts and the example call, with the engine behaviour the jobs rest on. It draws nothing.
+// scripts and the example call, with the engine behaviour the game rests on. It draws nothing.
 using System;
 using System.Collections;
 using System.Collections.Generic;
